@@ -119,9 +119,8 @@ public class Character : MonoBehaviour
 			}
 		}
 		
-		// && binds tighter than ||, so any "Bird" hurts, while a "Gooby" hurts only when not
-		// friendly.
-		if (collisionInfo.gameObject.name == "Bird" || collisionInfo.gameObject.name == "Gooby" && !collisionInfo.gameObject.GetComponent<EnemyAI>().friendly)
+		// A "Bird" or a "Gooby" hurts only while not friendly.
+		if ((collisionInfo.gameObject.name == "Bird" || collisionInfo.gameObject.name == "Gooby") && !collisionInfo.gameObject.GetComponent<EnemyAI>().friendly)
 			Hurt();
 	}
 
