@@ -224,6 +224,9 @@ public class LevelJobs
 		Host.Wait(0.1f);
 		Assert.NotEqual(spin, Find("TokenMesh").transform.eulerAngles.y);
 		Near(Find("Character").transform.position.z + 1, Find("Token").transform.position.z);
+		Controller.health = 1;
+		Host.Run("touch CollisionCylinder Token");
+		Assert.Equal("HappyFace", Find("Character").renderer.material.name);
 	}
 
 	[Fact]
@@ -296,6 +299,11 @@ public class LevelJobs
 		Host.Wait(5);
 		Assert.True(crate.isKinematic);
 		Assert.Equal(new Vector3(6, 2.5f, 17.5f), crate.transform.position);
+		Host.Run("click 900 300");
+		Host.Run("touch AttackSphere Crate");
+		Assert.False(crate.isKinematic);
+		Host.Wait(0.02f);
+		Assert.True(crate.velocity.x > 0);
 	}
 
 	[Fact]
