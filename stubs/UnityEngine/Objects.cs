@@ -180,7 +180,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		internal virtual Component Copy() { return (Component)MemberwiseClone(); }
 
@@ -301,7 +300,5 @@ namespace UnityEngine
 		{
 			return children.FirstOrDefault(c => c.name == name);
 		}
-
-		internal override Component Copy() { throw new InvalidOperationException(); }
 	}
 }

@@ -83,13 +83,11 @@ namespace UnityEngine
 		public Collider collider { get; private set; }
 		public ContactPoint[] contacts { get; private set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 normal;
 	}
 
 	public static class Physics

@@ -60,7 +60,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	/// <summary>A perspective camera looking along its own z; the screen is 960 x 600 pixels.</summary>
