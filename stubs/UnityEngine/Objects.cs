@@ -79,7 +79,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.Live().SelectMany(g => g.components).Where(type.IsInstanceOfType).Cast<Object>().ToArray();
+			return Engine.Live<Component>().Where(type.IsInstanceOfType).Cast<Object>().ToArray();
 		}
 	}
 

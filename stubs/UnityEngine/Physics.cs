@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (see README.md): rigid bodies moved by a plain physics step, with
 // no collision detection. Contacts are the host's to deliver.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,7 +34,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (var b in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody>())
+			foreach (var b in Engine.Live<Rigidbody>())
 			{
 				if (!b.isKinematic)
 				{
