@@ -17,9 +17,11 @@ public class EnemyAI : MonoBehaviour {
 	bool onGround;
 	/// <summary>
 	/// Static, so shared by every enemy. maxTotalFoes and totalFoes keep adding up across level
-	/// loads, while each Start resets foes to 0.
+	/// loads, while the first enemy to start after a load counts its level and resets foes to 0.
 	/// </summary>
 	static int maxFoes = 0, maxTotalFoes = 0, foes = 0, totalFoes = 0;
+	// The Character of the load whose foes are counted, so enemies spawned later count nothing.
+	static GameObject countedFor;
 	public AudioClip attackSound, bigAttackSound;
 	
 	public ParticleSystem convertSystem;
@@ -29,6 +31,9 @@ public class EnemyAI : MonoBehaviour {
 	float hurtTimer = 0f;
 	
 	void Start () {
+		if (countedFor == GameObject.Find("Character"))
+			return;
+		countedFor = GameObject.Find("Character");
 		// "Level 2-3" uses a fixed total of 3 instead of counting objects tagged "Foe".
 		if (Application.loadedLevelName == "Level 2-3")
 			maxFoes = 3;

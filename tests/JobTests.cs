@@ -244,7 +244,7 @@ public class LevelJobs
 		Host.Wait(0.5f);
 		Assert.True(Find("Gooby").GetComponent<EnemyAI>().friendly);
 		Assert.Equal("GoobyHappyTexture", Find("Gooby").renderer.material.name);
-		Assert.Equal(50, EnemyAI.Percent());
+		Assert.Equal((50, 50), (EnemyAI.Percent(), EnemyAI.FinalPercent()));
 		Assert.True(Find("Bird").transform.position.x > bird);
 		Find("Bird").transform.position = new Vector3(-30, 10, 17.7f);
 		Host.Wait(0.02f);

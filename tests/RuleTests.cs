@@ -60,9 +60,14 @@ public class EnemyRules
 		boss.SendMessage("BossHurt", Vector3.up);
 		boss.SendMessage("BossHurt", Vector3.up);
 		Assert.Equal(1.8f, boss.transform.localScale.x, 4);
+		Host.Run("click 900 300");
+		Host.Run("touch AttackSphere Gooby(Clone)");
 		Host.Wait(2.02f);
 		boss.SendMessage("BossHurt", Vector3.up);
 		Assert.Equal(1.62f, boss.transform.localScale.x, 4);
+		Host.Wait(0.02f);
+		// The converted child still counts once its sibling has started: 1 of the level's 3.
+		Assert.Equal(33, EnemyAI.Percent());
 		Host.Wait(2.02f);
 		boss.SendMessage("BossHurt", Vector3.up);
 		Assert.Contains("boom", Run("wait 0.02"));
