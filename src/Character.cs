@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Player controller. Input flags are latched in Update and consumed in FixedUpdate; it also owns
@@ -71,11 +72,17 @@ public class Character : MonoBehaviour
 	{
 		// The outline material is built from the inspector colour at Start, so later changes to
 		// CharacterColor are not picked up.
-		CharacterMaterial = new Material("Shader \"Lines\" { SubShader { Pass {  Color (" + CharacterColor.r + "," + CharacterColor.g + "," + CharacterColor.b + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
+		CharacterMaterial = new Material("Shader \"Lines\" { SubShader { Pass {  Color (" + CharacterColor.r.ToString(CultureInfo.InvariantCulture) + "," + CharacterColor.g.ToString(CultureInfo.InvariantCulture) + "," + CharacterColor.b.ToString(CultureInfo.InvariantCulture) + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
 		CharacterMaterial.hideFlags = HideFlags.HideAndDontSave;
 		CharacterMaterial.shader.hideFlags = HideFlags.HideAndDontSave;
 		spawnPosition = transform.position;
 		DefaultFace = HappyFace;
+	}
+
+	void OnDestroy()
+	{
+		// The outline material is hidden and never saved, so no scene unload releases it.
+		Destroy(CharacterMaterial);
 	}
 
 	/// <summary>
@@ -86,7 +93,7 @@ public class Character : MonoBehaviour
 	{
 		faceCounter = howLong;
 		
-		if (! GameObject.Find("Character").renderer.material.name.StartsWith(whichFace.name))
+		if (! GameObject.Find("Character").renderer.sharedMaterial.name.StartsWith(whichFace.name))
 		{
 			if (whichFace == VeryHappyFace)
 				AudioSource.PlayClipAtPoint(YaySound, new Vector3(transform.position.x, transform.position.y, 3.5f));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 public class CrossSectionRenderer : MonoBehaviour {
@@ -91,18 +92,19 @@ public class CrossSectionRenderer : MonoBehaviour {
 		renderer.material.SetColor("_Color", LineColor);
 		
 		// The colour is baked into the shader source at Start, so later changes to LineColor do
-		// not reach these materials. The dark copy uses 60% of each channel.
+		// not reach these materials. The dark copy uses 60% of each channel. The numbers are
+		// written with a dot whatever the system's locale, as the shader source needs.
 		LineMaterial = new Material("Shader \"LineMaterial\"{ SubShader { Pass { Color ("
-		                            + LineColor.r + ","
-		                            + LineColor.g + ","
-		                            + LineColor.b + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
+		                            + LineColor.r.ToString(CultureInfo.InvariantCulture) + ","
+		                            + LineColor.g.ToString(CultureInfo.InvariantCulture) + ","
+		                            + LineColor.b.ToString(CultureInfo.InvariantCulture) + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
 		LineMaterial.color = LineColor;
 		
 		
 		LineMaterialDark = new Material("Shader \"LineMaterial\"{ SubShader { Pass { Color ("
-		                                + LineColor.r * .6f + ","
-		                                + LineColor.g * .6f + ","
-		                                + LineColor.b * .6f + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
+		                                + (LineColor.r * .6f).ToString(CultureInfo.InvariantCulture) + ","
+		                                + (LineColor.g * .6f).ToString(CultureInfo.InvariantCulture) + ","
+		                                + (LineColor.b * .6f).ToString(CultureInfo.InvariantCulture) + ",1) Blend SrcAlpha OneMinusSrcAlpha ZWrite Off Cull Off Fog { Mode Off } } } }");
 		
 		LineColor.a = 1;//reset this to 1 for the future
 		

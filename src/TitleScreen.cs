@@ -2,12 +2,13 @@ using UnityEngine;
 
 public class TitleScreen : MonoBehaviour {
 	float currentTime, currentRed = 1f, currentGreen = 1f, currentBlue = 1f;
-	Color saveFog, saveLight;
+	Color saveFog, saveLight, saveTint;
 	
 	// Use this for initialization
 	void Start () {
 		saveFog = RenderSettings.fogColor;
 		saveLight = RenderSettings.ambientLight;
+		saveTint = RenderSettings.skybox.GetColor("_Tint");
 	}
 	
 	// Update is called once per frame
@@ -58,10 +59,11 @@ public class TitleScreen : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Puts back the fog and ambient values captured in Start.
+	/// Puts back the fog, ambient and sky tint values captured in Start.
 	/// </summary>
 	void OnDestroy() {
 		RenderSettings.fogColor = saveFog;
 		RenderSettings.ambientLight = saveLight;
+		RenderSettings.skybox.SetColor("_Tint", saveTint);
 	}
 }

@@ -49,6 +49,9 @@ namespace UnityEngine
 			get { return assigned ?? (assigned = new Material("") { name = name }); }
 			set { assigned = value; }
 		}
+
+		/// <summary>The stand-in never copies a material on read, so this is the one that material gives.</summary>
+		public Material sharedMaterial { get { return material; } }
 	}
 
 	public class Mesh : Object
