@@ -366,7 +366,7 @@ public class CrossSectionRenderer : MonoBehaviour {
 		if(crossSectionPoints != null)
 		{
 			
-			GL.Begin(4);
+			GL.Begin(GL.TRIANGLES);
 			
 			for(int i = 0; i < crossSectionPoints.Count / 3; i ++)
 			{
@@ -386,7 +386,7 @@ public class CrossSectionRenderer : MonoBehaviour {
 		}
 
 
-		GL.Begin(7);//7 is for quad
+		GL.Begin(GL.QUADS);
 
 
 		foreach (Line line in LinesArray)
@@ -415,7 +415,7 @@ public class CrossSectionRenderer : MonoBehaviour {
 		LineMaterial.SetPass(0);
 		
 	
-		GL.Begin(7);//7 is for quad
+		GL.Begin(GL.QUADS);
 		
 		foreach (Line line in LinesArray)
 		{
