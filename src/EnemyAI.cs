@@ -211,8 +211,7 @@ public class EnemyAI : MonoBehaviour {
 									Rigidbody slimeball = Instantiate(SlimeBall) as Rigidbody;
 									slimeball.transform.position = new Vector3(transform.position.x, transform.position.y, target.z);
 									Vector3 cylinder = GameObject.Find("CollisionCylinder").transform.position;
-									Vector3 cylNoClip = new Vector3(cylinder.x, GameObject.Find("CollisionCylinder").transform.position.y, GameObject.Find("CollisionCylinder").transform.position.z);
-									Vector3 velocity = BallisticVel(cylNoClip, (Random.value*10f) + 35f);
+									Vector3 velocity = BallisticVel(cylinder, (Random.value*10f) + 35f);
 									// Comparisons with NaN are false, so an unreachable or
 									// near-zero aim leaves the prefab velocity in place.
 									if (velocity.magnitude > 1f)
