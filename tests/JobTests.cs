@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, each through the example's scenes and host.
+// One test a job, each through the example's scenes and host.
 using System.Linq;
 using UnityEngine;
 using Xunit;
